@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Random = UnityEngine.Random;
+
+public class AnimSound : MonoBehaviour
+{
+    [Serializable]
+    public struct Clips
+    {
+        public string name;
+        public AudioClip clip;
+    }
+
+    public Clips[] clips;
+
+    public void playaudio(string audo)
+    {
+        AssetManager.playSound(audo, transform.position, false);
+    }
+}

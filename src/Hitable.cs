@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Hitable : MonoBehaviour {
+	public bool Dead = false;
+	public float HP = 100;
+	
+	public virtual void Hit(float val){
+		if (Dead)
+			return;
+			
+
+		HP-=val;
+		// Death needs HP strictly below zero, so reaching exactly 0 still leaves it alive. Later
+		// hits are ignored.
+		if(HP < 0){
+			Dead = true;
+			OnDead();
+		}
+
+	}
+
+	public virtual void OnDead(){
+
+	}
+}
