@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Plane flight on the vehicle's Rigidbody, switched on and off by the wings.
+/// </summary>
+public class Aircraft : MonoBehaviour {
+    public float thrust = 20f;
+    public float lift = 0.02f;
+    public float turn = 2f;
+    protected Rigidbody rigid;
+    bool flying;
+
+    void Awake() {
+        rigid = GetComponent<Rigidbody>();
+    }
+
+    public void EnableAircraft() {
+        flying = true;
+    }
+
+    public void DisableAirCraft() {
+        flying = false;
+    }
+
+    /// <summary>
+    /// Thrust from the throttle, lift that grows with the square of forward speed, and pitch, roll
+    /// and yaw from the sticks.
+    /// </summary>
+    void FixedUpdate() {
+        if (!flying)
+            return;
+        float forwardspeed = Vector3.Dot(rigid.velocity, transform.forward);
+        rigid.AddForce(transform.forward * CrossInput.GetAxis("Throttle") * thrust, ForceMode.Acceleration);
+        rigid.AddForce(transform.up * forwardspeed * forwardspeed * lift, ForceMode.Acceleration);
+        Vector3 steer = transform.right * CrossInput.GetAxis("Pitch") - transform.forward * CrossInput.horizontal + transform.up * CrossInput.horizontal * 0.5f;
+        rigid.AddTorque(steer * turn, ForceMode.Acceleration);
+    }
+}
