@@ -40,16 +40,16 @@ public class AssetManager : MonoBehaviour {
     {
         foreach (var i in assets)
         {
-            // Checks this object's name, not the entry's; the first entry per name across all
-            // managers wins, since the dictionaries are static.
-            if (!dic.ContainsKey(i.name) && name != string.Empty)
+            // Entries with no name are skipped; the first entry per name across all managers wins,
+            // since the dictionaries are static.
+            if (!dic.ContainsKey(i.name) && i.name != string.Empty)
             {
                 dic.Add(i.name, i);
             }
         }
         foreach (var i in materials)
         {
-            if (!mats.ContainsKey(i.name) && name != string.Empty)
+            if (!mats.ContainsKey(i.name) && i.name != string.Empty)
             {
                 mats.Add(i.name, i.prefab);
             }
@@ -57,7 +57,7 @@ public class AssetManager : MonoBehaviour {
 
         foreach (var i in audioclips)
         {
-            if (!clips.ContainsKey(i.name) && name != string.Empty)
+            if (!clips.ContainsKey(i.name) && i.name != string.Empty)
             {
                 clips.Add(i.name, i);
             }

@@ -23,6 +23,7 @@ public class CameraShake : MonoBehaviour {
 			// Removes the last offset once shaking ends, leaving the camera back where it started.
 			if(shake < 0){
 				transform.Translate(-lpos);
+				lpos = Vector3.zero;
 			}
 		}
 	}

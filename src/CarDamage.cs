@@ -49,7 +49,7 @@ public class CarDamage : MonoBehaviour {
     public void OnCollisionEnter(Collision coll) {
         if (coll.contacts.Length > 0) {
             for (int i = 0; i < coll.contacts.Length; i++) {
-                Vector3 CollisionPoint = coll.contacts[0].point;
+                Vector3 CollisionPoint = coll.contacts[i].point;
                 Vector3 colVec = coll.relativeVelocity;
 
                // Every contact takes away the full relative speed, so one impact with several
@@ -64,8 +64,8 @@ public class CarDamage : MonoBehaviour {
                 // The dent strength is the impact speed projected along the contact normal toward
                 // the car's centre. It is mapped to the range 0 to 1 by maxCollPower, so 15 with
                 // the default 30 gives 0.5.
-                float print = colVec.magnitude * Vector3.Dot(coll.contacts[0].normal, direction.normalized);
-                OnMeshForce(CollisionPoint, Mathf.Clamp01(print / maxCollPower), coll.contacts[0].normal);
+                float print = colVec.magnitude * Vector3.Dot(coll.contacts[i].normal, direction.normalized);
+                OnMeshForce(CollisionPoint, Mathf.Clamp01(print / maxCollPower), coll.contacts[i].normal);
 
             }
         }

@@ -10,9 +10,8 @@ public class Hitable : MonoBehaviour {
 			
 
 		HP-=val;
-		// Death needs HP strictly below zero, so reaching exactly 0 still leaves it alive. Later
-		// hits are ignored.
-		if(HP < 0){
+		// Death comes at 0 HP or below. Later hits are ignored.
+		if(HP <= 0){
 			Dead = true;
 			OnDead();
 		}
