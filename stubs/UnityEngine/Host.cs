@@ -126,6 +126,10 @@ namespace UnityEngine {
 
         /// <summary>Clears the scene and time for a fresh start.</summary>
         public static void Reset() {
+            foreach (var g in objects) {
+                g.destroyed = true;
+                foreach (var c in g.components) c.destroyed = true;
+            }
             objects.Clear();
             coroutines.Clear();
             destroys.Clear();

@@ -47,7 +47,10 @@ namespace UnityEngine {
         public float normalizedTime { get { return time / length; } set { time = value * length; } }
     }
 
-    /// <summary>Legacy clips: a playing state's time moves by its speed and stops at either end.</summary>
+    /// <summary>
+    /// Legacy clips: a playing state's time moves by its speed; at either end it stops and rewinds
+    /// to the start, as the default Once wrap does.
+    /// </summary>
     public class Animation : Behaviour {
         public AnimationClip clip;
         public List<AnimationClip> clips = new List<AnimationClip>();
@@ -74,7 +77,7 @@ namespace UnityEngine {
             foreach (var s in states.Values.Where(s => s.playing)) {
                 s.time += s.speed * Time.deltaTime;
                 if (s.time <= 0 || s.time >= s.length) {
-                    s.time = Mathf.Clamp(s.time, 0, s.length);
+                    s.time = 0;
                     s.playing = false;
                 }
             }
