@@ -126,24 +126,10 @@ public class CoreTests : GameTest {
     }
 
     [Fact]
-    public void InteractingWithANearVehiclePutsThePlayerOnTheIncarLayer() {
+    public void InteractingWithAVehicleWithinReachPutsThePlayerOnTheIncarLayer() {
         Host.layers[9] = "incar";
         var player = Obj("Player");
         var hand = Obj("Hand", player.transform);
-        Add<PlayerInteract>(player);
-        var car = Obj("Car", null, new Vector3(3, 0, 0));
-        Add<VehicleInteract>(car);
-        Manager(player);
-        Start(player, car);
-        GameGUI.Call("interact");
-        Assert.Equal(9, player.layer);
-        Assert.Equal(9, hand.layer);
-    }
-
-    [Fact]
-    public void InteractReachesOnlyTheNearestInteractableWithinReach() {
-        Host.layers[9] = "incar";
-        var player = Obj("Player");
         Add<PlayerInteract>(player, p => p.reach = 5);
         var car = Obj("Car", null, new Vector3(8, 0, 0));
         Add<VehicleInteract>(car);
@@ -151,5 +137,9 @@ public class CoreTests : GameTest {
         Start(player, car);
         GameGUI.Call("interact");
         Assert.Equal(0, player.layer);
+        car.transform.position = new Vector3(3, 0, 0);
+        GameGUI.Call("interact");
+        Assert.Equal(9, player.layer);
+        Assert.Equal(9, hand.layer);
     }
 }

@@ -7,7 +7,7 @@ using System.Linq;
 namespace UnityEngine {
 
     public enum Space { World, Self }
-    [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None }
 
     public class SerializeField : Attribute { }
     public class HideInInspector : Attribute { }
@@ -29,7 +29,6 @@ namespace UnityEngine {
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out var v) ? (float)v : 0; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) ? (int)v : 0; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
         public static int StringToHash(string name) { return name.Aggregate(17, (h, c) => h * 31 + c); }
@@ -53,33 +52,27 @@ namespace UnityEngine {
     /// </summary>
     public class Animation : Behaviour {
         public AnimationClip clip;
-        public List<AnimationClip> clips = new List<AnimationClip>();
-        [NonSerialized] Dictionary<string, AnimationState> states;
+        [NonSerialized] AnimationState state;
 
-        public void AddClip(AnimationClip c, string name) {
-            clips.Add(new AnimationClip(name, c.length));
-        }
+        /// <summary>The state of the clip of that name.</summary>
         public AnimationState this[string name] {
             get {
-                states = states ?? clips.Append(clip).Where(c => c).GroupBy(c => c.name)
-                    .ToDictionary(g => g.Key, g => new AnimationState { name = g.Key, length = g.First().length });
-                return states.TryGetValue(name, out var s) ? s : null;
+                state = state ?? new AnimationState { name = clip.name, length = clip.length };
+                return name == state.name ? state : null;
             }
         }
-        public bool isPlaying { get { return states != null && states.Values.Any(s => s.playing); } }
+        public bool isPlaying { get { return state != null && state.playing; } }
         public bool IsPlaying(string name) { return this[name]?.playing == true; }
         public bool Play() {
-            foreach (var s in clips.Append(clip).Select(c => this[c.name])) s.playing = s.name == clip.name;
+            this[clip.name].playing = true;
             return true;
         }
         internal void Step() {
-            if (states == null) return;
-            foreach (var s in states.Values.Where(s => s.playing)) {
-                s.time += s.speed * Time.deltaTime;
-                if (s.time <= 0 || s.time >= s.length) {
-                    s.time = 0;
-                    s.playing = false;
-                }
+            if (!isPlaying) return;
+            state.time += state.speed * Time.deltaTime;
+            if (state.time <= 0 || state.time >= state.length) {
+                state.time = 0;
+                state.playing = false;
             }
         }
     }
@@ -145,7 +138,7 @@ namespace UnityEngine {
 
     public class Camera : Behaviour {
         public float fieldOfView = 60;
-        public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
+        public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
         /// <summary>A pinhole projection: pixels from the bottom left, z the depth in front.</summary>
         public Vector3 WorldToScreenPoint(Vector3 p) {
             var local = transform.InverseTransformPoint(p);

@@ -46,9 +46,7 @@ namespace UnityEngine {
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) {
             objname = name;
             transform = new Transform();
@@ -75,9 +73,7 @@ namespace UnityEngine {
             return c;
         }
 
-        public bool CompareTag(string t) { return tag == t; }
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
             return Tree(includeInactive).SelectMany(g => g.components).OfType<T>().ToArray();
@@ -107,10 +103,7 @@ namespace UnityEngine {
         internal GameObject go;
         public GameObject gameObject { get { return go; } internal set { go = value; } }
         public Transform transform { get { return go.transform; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.CompareTag(t); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }

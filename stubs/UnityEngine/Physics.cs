@@ -7,11 +7,11 @@ using System.Linq;
 
 namespace UnityEngine {
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
     public enum RigidbodyConstraints { None = 0, FreezeAll = 126 }
 
     public class Collider : Component {
-        public bool enabled = true, isTrigger;
+        public bool enabled = true;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
     }
 
@@ -50,12 +50,12 @@ namespace UnityEngine {
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) {
             if (mode == ForceMode.Force) force += f;
             else if (mode == ForceMode.Acceleration) force += f * mass;
-            else velocity += mode == ForceMode.Impulse ? f / mass : f;
+            else velocity += f / mass;
         }
         public void AddTorque(Vector3 t, ForceMode mode = ForceMode.Force) {
             if (mode == ForceMode.Force) torque += t;
             else if (mode == ForceMode.Acceleration) torque += t * mass;
-            else angularVelocity += mode == ForceMode.Impulse ? t / mass : t;
+            else angularVelocity += t / mass;
         }
         public void AddForceAtPosition(Vector3 f, Vector3 at, ForceMode mode = ForceMode.Force) {
             AddForce(f, mode);

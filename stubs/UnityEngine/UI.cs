@@ -21,7 +21,7 @@ namespace UnityEngine.EventSystems {
 }
 
 namespace UnityEngine.SceneManagement {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
     public struct Scene { public int buildIndex; }
 
     /// <summary>A load takes effect at the end of the frame; sceneLoaded lets the host build the new scene.</summary>
