@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 static class Program {
-    static GameObject car;
+    static GameObject car, camera;
     static WaypointTask waypointTask;
     static LevelManager levels;
 
@@ -48,6 +48,7 @@ static class Program {
         }
         CrossInput.SetAxis("Vertical", 0);
         GameGUI.Call("nitro", false);
+        Console.WriteLine($"   camera on the car: {Vector3.Distance(camera.transform.position, car.transform.position) < 0.01f}");
         Console.WriteLine($"   car colour: {car.GetComponent<MeshRenderer>().materials[0].color}");
         Console.WriteLine($"   nitro flames after release: {car.transform.Find("Nitro/Flame/Fire").gameObject.activeSelf}");
 
@@ -149,7 +150,7 @@ static class Program {
         var manager = Obj("GameManager");
         manager.AddComponent<GameManager>().player = car;
 
-        var camera = Obj("Main Camera");
+        camera = Obj("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<NewCamera>();

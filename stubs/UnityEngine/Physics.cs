@@ -18,12 +18,15 @@ namespace UnityEngine {
     public class BoxCollider : Collider {
         public Vector3 center, size = Vector3.one;
 
-        internal void Bounds(out Vector3 min, out Vector3 max) {
+        internal void Bounds(out Vector3 min, out Vector3 max) { Bounds(transform.TransformPoint, center, size, out min, out max); }
+
+        /// <summary>The axis-aligned bounds of a box placed in the world by toWorld.</summary>
+        internal static void Bounds(Func<Vector3, Vector3> toWorld, Vector3 center, Vector3 size, out Vector3 min, out Vector3 max) {
             min = Vector3.one * float.MaxValue;
             max = -min;
             for (int i = 0; i < 8; i++) {
                 var corner = new Vector3((i & 1) - 0.5f, (i >> 1 & 1) - 0.5f, (i >> 2) - 0.5f);
-                var p = transform.TransformPoint(center + Vector3.Scale(corner, size));
+                var p = toWorld(center + Vector3.Scale(corner, size));
                 min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
                 max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
             }
@@ -126,12 +129,7 @@ namespace UnityEngine {
         }
 
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = -1) {
-            var area = new BoxCollider { go = new GameObject("OverlapBox") };
-            area.transform.localPosition = center;
-            area.transform.localRotation = orientation;
-            area.size = halfExtents * 2;
-            area.Bounds(out var amin, out var amax);
-            Host.objects.Remove(area.gameObject);
+            BoxCollider.Bounds(p => center + orientation * p, Vector3.zero, halfExtents * 2, out var amin, out var amax);
             return Boxes(layerMask).Where(b => {
                 b.Bounds(out var min, out var max);
                 return min.x <= amax.x && max.x >= amin.x && min.y <= amax.y && max.y >= amin.y && min.z <= amax.z && max.z >= amin.z;
