@@ -82,11 +82,7 @@ namespace UnityEngine {
         }
 
         static void Each(string message) {
-            foreach (var b in Behaviours()) if (b.isActiveAndEnabled) Send(b, message);
-        }
-
-        static List<MonoBehaviour> Behaviours() {
-            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            foreach (var b in Object.FindObjectsOfType<MonoBehaviour>()) if (b.isActiveAndEnabled) Send(b, message);
         }
 
         /// <summary>Runs one frame of dt seconds.</summary>
@@ -94,7 +90,7 @@ namespace UnityEngine {
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
-            foreach (var b in Behaviours())
+            foreach (var b in Object.FindObjectsOfType<MonoBehaviour>())
                 if (b.isActiveAndEnabled && !b.started) { b.started = true; Send(b, "Start"); }
             while (Time.timeScale > 0 && fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f) {
                 fixedTime += Time.fixedDeltaTime;
@@ -175,7 +171,7 @@ namespace UnityEngine {
             SceneManager.active = new Scene { buildIndex = pendingScene };
             pendingScene = -1;
             SceneManager.Loaded();
-            foreach (var b in Behaviours()) Send(b, "OnLevelWasLoaded", SceneManager.active.buildIndex);
+            foreach (var b in Object.FindObjectsOfType<MonoBehaviour>()) Send(b, "OnLevelWasLoaded", SceneManager.active.buildIndex);
         }
 
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation) {
