@@ -1,18 +1,8 @@
-using UnityEngine;
-
 /// <summary>
-/// Plane flight on the vehicle's Rigidbody, switched on and off by the wings.
+/// Plane flight that the wings switch on and off: FlylayControl's flight, while the aircraft is on.
 /// </summary>
-public class Aircraft : MonoBehaviour {
-    public float thrust = 20f;
-    public float lift = 0.02f;
-    public float turn = 2f;
-    protected Rigidbody rigid;
+public class Aircraft : FlylayControl {
     bool flying;
-
-    void Awake() {
-        rigid = GetComponent<Rigidbody>();
-    }
 
     public void EnableAircraft() {
         flying = true;
@@ -22,17 +12,7 @@ public class Aircraft : MonoBehaviour {
         flying = false;
     }
 
-    /// <summary>
-    /// Thrust from the throttle, lift that grows with the square of forward speed, and pitch, roll
-    /// and yaw from the sticks.
-    /// </summary>
-    void FixedUpdate() {
-        if (!flying)
-            return;
-        float forwardspeed = Vector3.Dot(rigid.velocity, transform.forward);
-        rigid.AddForce(transform.forward * CrossInput.GetAxis("Throttle") * thrust, ForceMode.Acceleration);
-        rigid.AddForce(transform.up * forwardspeed * forwardspeed * lift, ForceMode.Acceleration);
-        Vector3 steer = transform.right * CrossInput.GetAxis("Pitch") - transform.forward * CrossInput.horizontal + transform.up * CrossInput.horizontal * 0.5f;
-        rigid.AddTorque(steer * turn, ForceMode.Acceleration);
+    protected override bool Flying() {
+        return flying;
     }
 }

@@ -31,6 +31,8 @@ public class FlightTests : GameTest {
         var glider = Obj("Glider");
         var gliderBody = Body(glider);
         var control = Add<FlylayControl>(glider, f => f.enabled = false);
+        var flap = Obj("Flap", glider.transform);
+        Add<AnimWing>(flap);
         Start(plane, heli, glider);
 
         Assert.False(Thrusts(body));
@@ -45,10 +47,10 @@ public class FlightTests : GameTest {
         Assert.False(rotor.flyit);
 
         Assert.False(Thrusts(gliderBody));
-        control.enabled = true;
-        Assert.True(Thrusts(gliderBody));
-        control.enabled = false;
-        Assert.False(Thrusts(gliderBody));
+        flap.SendMessage("SetWings", 1);
+        Assert.True(control.enabled && Thrusts(gliderBody));
+        flap.SendMessage("SetWings", 0);
+        Assert.False(control.enabled || Thrusts(gliderBody));
     }
 
     [Fact]
