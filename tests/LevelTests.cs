@@ -63,6 +63,21 @@ public class LevelTests : GameTest {
         Assert.Equal(3, GameManager.level);
         Host.Frame();
         Assert.True(manager == null);
+
+        // A load button with no level chosen opens the game scene: the manager goes, quietly.
+        Load(b => b.level = 3);
+        var stderr = Console.Error;
+        var errors = new System.IO.StringWriter();
+        Console.SetError(errors);
+        var hud = Obj("UI");
+        quests = Add<QuestUI>(hud, q => q.items = new[] { Quest("gate", hud.transform) });
+        manager = Levels(l => { });
+        manager.ui = quests;
+        Start(hud, manager.gameObject);
+        Assert.True(manager == null);
+        Assert.False(quests.items[0].obj.activeSelf);
+        Console.SetError(stderr);
+        Assert.Equal("", errors.ToString());
     }
 
     [Fact]

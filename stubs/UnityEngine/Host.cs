@@ -87,11 +87,13 @@ namespace UnityEngine {
 
         /// <summary>Runs one frame of dt seconds.</summary>
         public static void Frame(float dt = 0.02f) {
+            float before = Time.time;
             Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
+            // No Start for a behaviour that it or its object destroyed with no delay before this frame.
             foreach (var b in Object.FindObjectsOfType<MonoBehaviour>())
-                if (b.isActiveAndEnabled && !b.started) { b.started = true; Send(b, "Start"); }
+                if (b.isActiveAndEnabled && !b.started && !destroys.Any(d => d.time <= before && (d.obj == b || d.obj == b.gameObject))) { b.started = true; Send(b, "Start"); }
             while (Time.timeScale > 0 && fixedTime + Time.fixedDeltaTime <= Time.time + 1e-5f) {
                 fixedTime += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
