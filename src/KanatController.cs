@@ -56,7 +56,10 @@ public class KanatController : MonoBehaviour {
         }
         foreach (Animation animasyon in anims) {
             animasyon[animasyon.clip.name].speed = -1;
-            animasyon.Play();
+            if (!animasyon.IsPlaying(animasyon.clip.name)) {
+                animasyon.Play();
+                animasyon[animasyon.clip.name].normalizedTime = 1;
+            }
         }
         if (!legacy) {
             transform.GetComponentInParent<Aircraft>().DisableAirCraft();
@@ -97,8 +100,8 @@ public class KanatController : MonoBehaviour {
 
     /// <summary>
     /// b[0] must be a bool: true opens the wings, false closes them. The wait passed to each
-    /// coroutine is the clip's length minus its current time, so it ends when the clip in play
-    /// reaches its end.
+    /// coroutine is the time the clip in play needs to reach its end: its length minus its current
+    /// time forward, its current time in reverse, and its whole length when it starts from the end.
     /// </summary>
     public void setwings(object[] b) {
         bool c = (bool)b[0];
@@ -122,7 +125,7 @@ public class KanatController : MonoBehaviour {
                     var a = anims[i];
                     a[a.clip.name].speed = -1;              
                     // coco keeps only the last coroutine started by this loop.
-                    coco = StartCoroutine(acsonra2(a[a.clip.name].length - a[a.clip.name].time));
+                    coco = StartCoroutine(acsonra2(a.IsPlaying(a.clip.name) ? a[a.clip.name].time : a[a.clip.name].length));
                     if (!a.IsPlaying(a.clip.name) && !asil.isPlaying) {
                         a.Play();
                         // A clip that is not playing is started from its end, so that playing it

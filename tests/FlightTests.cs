@@ -58,7 +58,7 @@ public class FlightTests : GameTest {
         var plane = Obj("Plane");
         var body = Body(plane);
         Add<Aircraft>(plane);
-        Add<KanatController>(plane);
+        var kanat = Add<KanatController>(plane);
         var wing = Obj("Wing", plane.transform);
         var anim = Add<Animation>(wing, a => a.clip = new AnimationClip("open", 1));
         var animator = Add<Animator>(wing);
@@ -71,6 +71,11 @@ public class FlightTests : GameTest {
         Assert.True(Thrusts(body));
         Host.Run(0.6f);
         Assert.False(anim.isPlaying);
+        kanat.CloseWings(null);
+        Host.Run(0.5f);
+        Assert.True(anim.isPlaying);
+        GameGUI.Call("setwings", true);
+        Host.Run(0.6f);
 
         GameGUI.Call("setwings", false);
         Assert.False(animator.GetBool("open"));
