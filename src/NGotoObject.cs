@@ -15,7 +15,7 @@ public class NGotoObject : MonoBehaviour, IPointerClickHandler
         if (todisable == string.Empty && togo == string.Empty)
         {
             from = NavigationManager.current;
-            to = NavigationManager.current.previous;
+            to = NavigationManager.current ? NavigationManager.current.previous : null;
 
             if (NavigationManager.current && NavigationManager.current.previous)
             {
