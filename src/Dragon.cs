@@ -417,7 +417,7 @@ public void CopyTransformsRecurse(Transform src, Transform dst)
 		
 
 		
-		Destroy(a,c.length);
+		Destroy(a,c.length / pitch);
 		}
 		
 		
