@@ -33,8 +33,7 @@ public class AcceleroInput : MonoBehaviour {
 	{
 		wantedDeadzone = Input.acceleration;
 		Quaternion rotateQuaternion = Quaternion.FromToRotation(new Vector3(0.0f, 0.0f, -1.0f), wantedDeadzone);
-		Matrix4x4 matrix = Matrix4x4.TRS(Vector3.zero, rotateQuaternion, new Vector3(1f, 1f, 1f));
-		calibrationMatrix = matrix.inverse;
+		calibrationMatrix = Matrix4x4.TRS(Vector3.zero, rotateQuaternion, new Vector3(1f, 1f, 1f)).inverse;
 		
 		Debug.Log ("calibarating");
 	}
@@ -42,8 +41,7 @@ public class AcceleroInput : MonoBehaviour {
 	}
 	Vector3 getAccelerometer(Vector3 accelerator)
 	{
-		Vector3 accel = calibrationMatrix.MultiplyVector(accelerator);
-		return accel;
+		return calibrationMatrix.MultiplyVector(accelerator);
 	}
 	private void Start()
 	{

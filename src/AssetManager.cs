@@ -76,7 +76,7 @@ public class AssetManager : MonoBehaviour {
     {
         if (dic.ContainsKey(name))
         {
-            return Instantiate(dic[name].prefab, position, Quaternion.identity) as GameObject;
+            return Instantiate(dic[name].prefab, position, Quaternion.identity);
         }
         return null;
     }

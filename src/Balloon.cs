@@ -39,18 +39,17 @@ public class Balloon : MonoBehaviour {
         GameGUI.Register("altitude", GetAltitude);
     }
     void thrust(object[] v) {
-        bool ff = (bool)v[0];
-        heatit = ff;
+        heatit = (bool)v[0];
 
         foreach (var v1 in particles) {			
-            if (ff) {
+            if (heatit) {
                 v1.Play();
             }
             else {
                 v1.Stop();
             }
             foreach (Transform t in v1.transform) {              
-                t.gameObject.SetActive(ff);
+                t.gameObject.SetActive(heatit);
             }
         }
     }
@@ -59,8 +58,7 @@ public class Balloon : MonoBehaviour {
     /// Venting raises cooling from 0.05 to 5 units per second.
     /// </summary>
     void air(object[] v) {
-        bool k = (bool)v[0];
-        if (k) {
+        if ((bool)v[0]) {
             cooling = 5f;
         } else {
             cooling = 0.05f;

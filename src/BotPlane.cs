@@ -26,12 +26,10 @@ public class BotPlane : LevelTask {
         if (waypoints) {
             // Starts at the nearest waypoint. The time to reach it is distance divided by speed.
             float mindist = int.MaxValue;
-            float minvert = 0;
             for (int i = 0; i < waypoints.waypoints.Length; i++) {
                 float dist = Vector3.Distance(waypoints.waypoints[i], transform.position);
                 if (dist < mindist) {
                     mindist = dist;
-                    minvert = i;
                     currway = i;
                 }
             }

@@ -231,9 +231,8 @@ else
 	                flyingVal = 2.0f * flyup.Evaluate(Time.time);
 	            else if (CrossInput.GetButton("FlyDown"))
 	                flyingVal = -2.0f;
-				Vector3 newVel = rigid.velocity;
 				
-				newVel = anim.velocity + (transform.forward*vertical)*speed*0.5f;
+				Vector3 newVel = anim.velocity + (transform.forward*vertical)*speed*0.5f;
 	            newVel.y += flyingVal * 5;
 				
 				// Horizontal velocity eases in slowly while the vertical part is applied at once.

@@ -45,8 +45,7 @@ public class FlyingCar : SimpleLand
     /// This gear value is replaced in every FixedUpdate by the sign of the throttle.
     /// </summary>
     void reversegear(object[] v) {
-        bool k = (bool)v[0];
-        if (k) {
+        if ((bool)v[0]) {
             gear = -1;
         } else {
             gear = 1;
@@ -158,14 +157,10 @@ public class FlyingCar : SimpleLand
         if (flying||changing) {
             angular=transform.InverseTransformVector(rigidbody.angularVelocity);
             vectorel = transform.InverseTransformVector(rigidbody.velocity);
-            float v1 = 0.5f;
             // Damps sideways slip by half of the lateral velocity per second.
-            rigidbody.AddForce(transform.right*-vectorel.x*v1,ForceMode.Acceleration);
+            rigidbody.AddForce(transform.right*-vectorel.x*0.5f,ForceMode.Acceleration);
             vectorel.Normalize();
             foreach (var v in wheels) {
-                var vv = rigidbody.angularVelocity;
-                angular = transform.InverseTransformVector(vv);
-
                 // Each wheel pushes along its own right axis, mirrored by which side it sits on.
                 // Because the wheels are tilted, this gives lift and thrust.
                 rigidbody.AddForceAtPosition(v.transform.right * Mathf.Sign(v.transform.localPosition.x) * rigidbody.mass * 6 * throttle * v.force, v.transform.position);

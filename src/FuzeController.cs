@@ -50,7 +50,7 @@ public class FuzeController : MonoBehaviour {
             // The lock is dropped once the target is behind the object or off screen.
             if (Vector3.Dot(transform.forward,target.transform.position-transform.position)>0)
             {
-                var gpos = Camera.main.GetComponent<Camera>().WorldToScreenPoint(target.transform.position);
+                var gpos = Camera.main.WorldToScreenPoint(target.transform.position);
                 Rect v = new Rect(0, 0, Screen.width, Screen.height);
                 if (v.Contains(gpos))
                 {

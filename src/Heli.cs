@@ -111,8 +111,6 @@ public class Heli : MonoBehaviour {
 			// Normalized after the sideways force, so Update only sees a direction here.
 			vectorel.Normalize ();
 					
-			Vector3 agrot = rigidbody.angularVelocity;
-			angular = transform.InverseTransformVector ( agrot);
 
 			Vector3 superforce = propeller.up*flipitr;
 

@@ -30,8 +30,7 @@ public class HeliCar : SimpleLand {
 		// A saved colour is applied only when one is stored, so a car with no saved colour keeps
 		// its own material.
 		if (GameData.GetCarSpec ("Color", string.Empty) != string.Empty) {
-			CarPaint[] paints = GetComponentsInChildren<CarPaint>();
-			foreach(CarPaint paint in paints)
+			foreach(CarPaint paint in GetComponentsInChildren<CarPaint>())
 				paint.SetColor(Utility.Parsecolor(default(Color), GameData.GetCarSpec ("Color", "0,0.7,0.4")));
 		}
 
@@ -116,8 +115,6 @@ public class HeliCar : SimpleLand {
 			angular = transform.InverseTransformVector ( rigidbody.angularVelocity);
 			vectorel = transform.InverseTransformVector(rigidbody.velocity).normalized;
 			
-			Vector3 agrot = rigidbody.angularVelocity;
-			angular = transform.InverseTransformVector ( agrot);
 
 
 			// Multiplied by deltaTime, so at full spin-up the force is mass times 2000 times 0.5

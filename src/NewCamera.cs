@@ -30,8 +30,7 @@ public class NewCamera : MonoBehaviour {
 	public void switchcam(object[] v){
 		if (settings) {
 			
-			NewCameraSettings.CameraSetting c = settings.NextCam ();
-			SetCam (c);
+			SetCam (settings.NextCam ());
 			
 		}
 	}
@@ -43,8 +42,6 @@ public class NewCamera : MonoBehaviour {
 	}
 
 	void LateUpdate(){
-		float r_lag = Time.deltaTime;
-
 		Transform target;
 		if (t_target)
 			target = t_target;
@@ -63,7 +60,7 @@ public class NewCamera : MonoBehaviour {
 
 			// Higher m_TurnSpeed catches up faster, and a target set in t_target overrides the
 			// player.
-			transform.rotation = Quaternion.Lerp(transform.rotation, turnRotation, m_TurnSpeed * r_lag);
+			transform.rotation = Quaternion.Lerp(transform.rotation, turnRotation, m_TurnSpeed * Time.deltaTime);
 			break;
 		case CameraType.Fixed:
 			transform.position = target.position;

@@ -41,8 +41,7 @@ public class Nitro : MonoBehaviour {
     /// them.
     /// </summary>
     public void Set(bool val) {
-        var c = GetComponentsInChildren<ParticleSystem>();
-        foreach (var p in c) {
+        foreach (var p in GetComponentsInChildren<ParticleSystem>()) {
             if (val) {
                 p.Play();
             }
