@@ -32,8 +32,8 @@ public class AcceleroInput : MonoBehaviour {
 	void calibrateAccelerometer(object[] o)
 	{
 		wantedDeadzone = Input.acceleration;
-		Quaternion rotateQuaternion = Quaternion.FromToRotation(new Vector3(0.0f, 0.0f, -1.0f), wantedDeadzone);
-		calibrationMatrix = Matrix4x4.TRS(Vector3.zero, rotateQuaternion, new Vector3(1f, 1f, 1f)).inverse;
+		Quaternion rotateQuaternion = Quaternion.FromToRotation(Vector3.back, wantedDeadzone);
+		calibrationMatrix = Matrix4x4.TRS(Vector3.zero, rotateQuaternion, Vector3.one).inverse;
 		
 		Debug.Log ("calibarating");
 	}
