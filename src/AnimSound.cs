@@ -14,8 +14,8 @@ public class AnimSound : MonoBehaviour
 
     public Clips[] clips;
 
-    public void playaudio(string audo)
+    public void playaudio(string audio)
     {
-        AssetManager.playSound(audo, transform.position, false);
+        AssetManager.playSound(audio, transform.position, false);
     }
 }

@@ -99,15 +99,15 @@ public class AssetManager : MonoBehaviour {
             var a = g.AddComponent<AudioSource>();
             a.ignoreListenerPause = ignorepause;
 
-            var aa = clips[name];
-            var clip = aa.prefab;
+            var entry = clips[name];
+            var clip = entry.prefab;
             // Continuous clips cycle in order; the index is saved back because the struct is a
             // copy.
-            if(aa.isContinious)
+            if(entry.isContinious)
             {
-                a.clip = clip[aa.index % clip.Length];
-                aa.index++;
-                clips[name] = aa;
+                a.clip = clip[entry.index % clip.Length];
+                entry.index++;
+                clips[name] = entry;
             }
             else
                 a.clip = clip[UnityEngine.Random.Range(0, clip.Length)];
@@ -122,11 +122,11 @@ public class AssetManager : MonoBehaviour {
         return null;
     }
 
-    public static GameObject PlayClip(AudioClip name, Vector3 position = new Vector3(), float pitch = 1)
+    public static GameObject PlayClip(AudioClip clip, Vector3 position = new Vector3(), float pitch = 1)
     {
         var g = new GameObject("One Shoot");
         var a = g.AddComponent<AudioSource>();
-        a.clip = name;
+        a.clip = clip;
         a.pitch = pitch;
         // Negative pitch plays backward, so playback starts at the final sample.
         if (pitch < 0)

@@ -10,8 +10,8 @@ public class KanatController : MonoBehaviour {
     Animation[] anims;
     public bool legacy;
     public float[] times;
-    Coroutine coco;
-    bool valx;
+    Coroutine closing;
+    bool wingsopen;
     void Awake() {
         RegisterEvents();
     }
@@ -68,11 +68,11 @@ public class KanatController : MonoBehaviour {
 
     /// <summary>
     /// Runs the remaining clips forward once the first clip has finished opening. It stops early if
-    /// the wings were closed meanwhile, because valx then reads false.
+    /// the wings were closed meanwhile, because wingsopen then reads false.
     /// </summary>
     IEnumerator acsonra(float sec) {
         yield return new WaitForSeconds(sec);
-        if (!valx) yield break;
+        if (!wingsopen) yield break;
         for (var i = 1; i < anims.Length; i++) {
             var a = anims[i];
             a[a.clip.name].speed = 1;
@@ -88,7 +88,7 @@ public class KanatController : MonoBehaviour {
     /// </summary>
     IEnumerator acsonra2(float sec) {
         yield return new WaitForSeconds(sec);
-        if (valx) yield break;
+        if (wingsopen) yield break;
         var a = anims[0];
         a[a.clip.name].speed = -1;
         if (!a.IsPlaying(a.clip.name)) {
@@ -105,7 +105,7 @@ public class KanatController : MonoBehaviour {
     /// </summary>
     public void setwings(object[] b) {
         bool c = (bool)b[0];
-        valx = c;
+        wingsopen = c;
         foreach (var a in anim) {
             a.SetBool("open", c);
         }
@@ -124,8 +124,8 @@ public class KanatController : MonoBehaviour {
                 for (var i = 1; i < anims.Length; i++) {
                     var a = anims[i];
                     a[a.clip.name].speed = -1;              
-                    // coco keeps only the last coroutine started by this loop.
-                    coco = StartCoroutine(acsonra2(a.IsPlaying(a.clip.name) ? a[a.clip.name].time : a[a.clip.name].length));
+                    // closing keeps only the last coroutine started by this loop.
+                    closing = StartCoroutine(acsonra2(a.IsPlaying(a.clip.name) ? a[a.clip.name].time : a[a.clip.name].length));
                     if (!a.IsPlaying(a.clip.name) && !asil.isPlaying) {
                         a.Play();
                         // A clip that is not playing is started from its end, so that playing it

@@ -15,7 +15,7 @@ public class TaxiTask : MonoBehaviour {
 
     public bool inside = false;
     public GameObject adam;
-    Vector3 upup = new Vector3(0 ,4, 0);
+    Vector3 arrowoffset = new Vector3(0 ,4, 0);
     float currtime = -1;
     Transform player;
     float wtime = 0, gtime = 0;
@@ -111,7 +111,7 @@ public class TaxiTask : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-        arrow.position = player.position + upup;
+        arrow.position = player.position + arrowoffset;
         arrow.LookAt(lpos);
 	}
 }
