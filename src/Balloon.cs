@@ -41,14 +41,14 @@ public class Balloon : MonoBehaviour {
     void thrust(object[] v) {
         heatit = (bool)v[0];
 
-        foreach (var v1 in particles) {			
+        foreach (var p in particles) {			
             if (heatit) {
-                v1.Play();
+                p.Play();
             }
             else {
-                v1.Stop();
+                p.Stop();
             }
-            foreach (Transform t in v1.transform) {              
+            foreach (Transform t in p.transform) {              
                 t.gameObject.SetActive(heatit);
             }
         }
@@ -81,21 +81,21 @@ public class Balloon : MonoBehaviour {
     void FixedUpdate() {
         // Lift is 0.12 per degree above 20, minus 0.001 per metre of height. For example, heat 70
         // at y=1000 gives 6-1=5.
-        float dd = ((heat - 20) * 0.12f - transform.position.y * 0.001f);
+        float lift = ((heat - 20) * 0.12f - transform.position.y * 0.001f);
 
         // Each wind level covers 100 m of altitude. The index is clamped, so heights outside the
         // covered range use the first or last level.
         int i = (int)altitude / 100;
         i = Mathf.Clamp(i, 0, level.levels.Length - 1);
-        rigidbody.AddForce(Vector3.up * dd + level.levels[i], ForceMode.Acceleration);
+        rigidbody.AddForce(Vector3.up * lift + level.levels[i], ForceMode.Acceleration);
 
         float maxlen = 30;
-        // ff is 0 when dd is 0, and the division below then gives no finite angle.
-        float ff = 5f * dd;
-        var v = Quaternion.AngleAxis(rigidbody.angularVelocity.magnitude * Mathf.Rad2Deg * maxlen / ff, rigidbody.angularVelocity) * transform.up;
+        // righting is 0 when lift is 0, and the division below then gives no finite angle.
+        float righting = 5f * lift;
+        var v = Quaternion.AngleAxis(rigidbody.angularVelocity.magnitude * Mathf.Rad2Deg * maxlen / righting, rigidbody.angularVelocity) * transform.up;
         Vector3 rotAxis = Vector3.Cross(v, Vector3.up);
         // The balloon is pulled back upright, and it yaws toward its direction of travel.
-        rigidbody.AddTorque(rotAxis * ff * ff * 2 + Vector3.Cross(transform.forward, rigidbody.velocity) * 150 * Time.deltaTime);
+        rigidbody.AddTorque(rotAxis * righting * righting * 2 + Vector3.Cross(transform.forward, rigidbody.velocity) * 150 * Time.deltaTime);
         rigidbody.AddTorque((transform.up * CrossInput.horizontal * Time.deltaTime * rigidbody.mass * 60f) + transform.right * CrossInput.GetAxis("Pitch") * rigidbody.mass * 10f, ForceMode.Force);
 
     }

@@ -245,24 +245,24 @@ else
 		}else
 		{
 			
-			Vector3 nn;
+			Vector3 newVel;
 			
 			if(nomecan) 
 			{	if(isMoving)
-				nn = transform.forward*smoothv*15;
+				newVel = transform.forward*smoothv*15;
 				else
-				nn = Vector3.zero;
+				newVel = Vector3.zero;
 			}
 			else
-				nn = anim.velocity ;
+				newVel = anim.velocity ;
 				
 				// Root motion with no upward part keeps the current fall speed and adds one unit
 				// downward each step, since the velocity is overwritten below.
-				if(nn.y<0.05f)
+				if(newVel.y<0.05f)
 				{
-				nn.y = rigid.velocity.y-1;
+				newVel.y = rigid.velocity.y-1;
 				}
-				rvel = nn;
+				rvel = newVel;
 			rigid.angularVelocity = anim.angularVelocity +  transform.up* horizontal*2;
 		}
 

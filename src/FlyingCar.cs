@@ -121,35 +121,35 @@ public class FlyingCar : SimpleLand
             }
 
         }
-        smoothv = CrossInput.GetAxis("Pitch");
+        pitch = CrossInput.GetAxis("Pitch");
     }	
 
 	public override void FixedUpdate () {
-        Vector3 vev = transform.forward;
-        vev.y = 0;
+        Vector3 flatforward = transform.forward;
+        flatforward.y = 0;
 		// Forward speed is measured on the horizontal plane and converted from m/s to km/h by
 		// multiplying by 3.6.
-		speed = Vector3.Dot (rigidbody.velocity, vev.normalized) * 3.6f;
+		speed = Vector3.Dot (rigidbody.velocity, flatforward.normalized) * 3.6f;
 
         if (speed > 50) {
             CameraShake.Shake(0.05f);
         }
 
-        float i = CrossInput.vertical;
+        float input = CrossInput.vertical;
 
         if (flying) {
             // In flight the throttle has a base of 0.2, plus 0.9 while falling without reverse
             // input. The result is clamped to the range -0.3 to 1.
             throttle = 0.2f;
-            throttle += i;
-            if (i >= 0) {
+            throttle += input;
+            if (input >= 0) {
                 if (rigidbody.velocity.y < 0) {
                     throttle += 0.9f;
                 }
             }
         }
         else {
-            throttle = i;
+            throttle = input;
         }
 
         throttle = Mathf.Clamp(throttle, -0.3f, 1f);
@@ -167,7 +167,7 @@ public class FlyingCar : SimpleLand
             }
         }
     }
-    float smoothv;
+    float pitch;
     /// <summary>
     /// In flight, the wheel tilt is set from pitch, forward speed and roll, which keeps the car
     /// level and lets it steer.
@@ -180,28 +180,28 @@ public class FlyingCar : SimpleLand
             w.transform.rotation = q;
             w.transform.position = v;
 
-            int i = (int)Mathf.Sign(w.transform.localPosition.x);
-            int i2 = (int)Mathf.Sign(w.transform.localPosition.z);
+            int xside = (int)Mathf.Sign(w.transform.localPosition.x);
+            int zside = (int)Mathf.Sign(w.transform.localPosition.z);
 
-            float tooo = i * wheelangle;
-            float xd = transform.forward.y-angular.x*0.8f+vectorel.z*0.1f;
-            tooo += (xd + CrossInput.GetAxis("Pitch") * 1.5f) * -i2 * i * 3 * gear;
-            tooo += (transform.right.y + angular.z * 0.1f) * -10 * gear;
+            float tilt = xside * wheelangle;
+            float rotpit = transform.forward.y-angular.x*0.8f+vectorel.z*0.1f;
+            tilt += (rotpit + CrossInput.GetAxis("Pitch") * 1.5f) * -zside * xside * 3 * gear;
+            tilt += (transform.right.y + angular.z * 0.1f) * -10 * gear;
             w.force = 1;
             // If the car rolls past 0.3 toward this wheel's side, that wheel's thrust is halved.
             if (Mathf.Abs(transform.right.y + angular.z) > 0.3f)
             {
-                if (Mathf.Sign(transform.right.y + angular.z) == i)
+                if (Mathf.Sign(transform.right.y + angular.z) == xside)
                 {
                     w.force = 0.5f;
                 }
             }
-            w.transform.localEulerAngles = Vector3.forward * tooo;
+            w.transform.localEulerAngles = Vector3.forward * tilt;
             if (w.Steer) {
                 w.transform.Rotate(0,CrossInput.horizontal*5,0);
             }
 
-            w.transform.Rotate(0, smoothv * -30f * i,0);
+            w.transform.Rotate(0, pitch * -30f * xside,0);
             w.ang += w.collider.rpm * Time.deltaTime * 9;
             w.transform.Rotate(w.ang, 0, 0);
         } else {

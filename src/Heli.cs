@@ -119,26 +119,26 @@ public class Heli : MonoBehaviour {
 
 			// Base lift equals gravity so the craft hovers, and any pitch input adds up to 2 more
 			// to make up for tilted thrust.
-			float thecalculation = -Physics.gravity.y +  Mathf.Abs(CrossInput.GetAxis("Pitch"))*2;
+			float lift = -Physics.gravity.y +  Mathf.Abs(CrossInput.GetAxis("Pitch"))*2;
 			
 			if(rigidbody.velocity.y < 0){
 				if(transform.up.y > 0 && CrossInput.vertical >= 0) {
 					// Extra lift while falling upright and not pushing down, at most 10. For
 					// example a fall at 1 m/s adds 5.
-					thecalculation+=Mathf.Min(-rigidbody.velocity.y*5,10);
+					lift+=Mathf.Min(-rigidbody.velocity.y*5,10);
 				}
 			}
-			thecalculation+= CrossInput.vertical*5;
+			lift+= CrossInput.vertical*5;
 			
 			// propspeed eases toward the target lift over about a second, so thrust never jumps.
-			propspeed = Mathf.Lerp (propspeed, thecalculation, Time.deltaTime); 
+			propspeed = Mathf.Lerp (propspeed, lift, Time.deltaTime); 
 			
 			// Applied one unit above the centre of mass, so a tilted rotor also turns the body.
 			rigidbody.AddForceAtPosition (superforce * rigidbody.mass * propspeed, transform.TransformPoint(rigidbody.centerOfMass) + transform.up * 1f);
 			
 		}
 	}
-	Vector3 upup;
+	Vector3 smoothup;
 	void Stabilize(){
 		// Constant push along the body's down axis, present even when not flying.
 		rigidbody.AddForce (transform.up*-2, ForceMode.Acceleration);
@@ -149,8 +149,8 @@ public class Heli : MonoBehaviour {
 		// Target up tips sideways with steering, by at most 0.5 at 50 m/s or more.
 		Vector3 worldupAtPointWaitedFor = Vector3.up*fliptip + transform.right * Mathf.Min(0.5f, Mathf.Abs(speed)/100) * CrossInput.horizontal;
 		
-		upup=Vector3.Lerp (upup, worldupAtPointWaitedFor, Time.deltaTime * 2);
-		Vector3 worldupAtPoint = upup - transform.up;
+		smoothup=Vector3.Lerp (smoothup, worldupAtPointWaitedFor, Time.deltaTime * 2);
+		Vector3 worldupAtPoint = smoothup - transform.up;
 		// Only the sideways part is kept, so this corrects roll and leaves pitch alone.
 		worldupAtPoint = Vector3.Project(worldupAtPoint, transform.right);
 		Vector3 atland = worldupAtPoint;

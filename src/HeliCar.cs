@@ -62,7 +62,7 @@ public class HeliCar : SimpleLand {
 		}
 
 	}
-	float valval = 0;
+	float rotpit = 0;
 	float proprot = 0;
 	Vector3 angular= new Vector3();
 	Vector3 vectorel;
@@ -78,9 +78,9 @@ public class HeliCar : SimpleLand {
 		propspeed = Mathf.SmoothDamp (propspeed, throttle * 2000, ref propupspeed, 1);
 		if (flyit) {
 			
-			valval = Mathf.Clamp (transform.forward.y - angular.x*0.8f + vectorel.z*0.1f,-1,1);
-			probback.Rotate (0, valval * 10 * Time.deltaTime,0,Space.Self);
-			propeller.localEulerAngles = Vector3.right*valval*15;		
+			rotpit = Mathf.Clamp (transform.forward.y - angular.x*0.8f + vectorel.z*0.1f,-1,1);
+			probback.Rotate (0, rotpit * 10 * Time.deltaTime,0,Space.Self);
+			propeller.localEulerAngles = Vector3.right*rotpit*15;		
 			probvisual.Rotate( 0, propspeed * Time.deltaTime, 0);
 			if(charge){
 				charge.pitch = 0.8f+propspeed*0.0003f;
